@@ -621,6 +621,12 @@ namespace LittleKingdom
             DS.setRectangle(DS.ILogo[0]); DS.draw(batch, DS.ILogo[0], Vector2.Zero);
         }
 
+        internal void drawAndreil(SpriteBatch batch)
+        {
+            // Draw the back picture on a seat no one plays.
+            DS.setRectangle(DS.ILogo[1]); DS.draw(batch, DS.ILogo[1], Vector2.Zero);
+        }
+
         /// <summary>
         /// Draws the dialogue that is being read, if there is one, along with the speaker's
         /// portrait, the speaker's name and a blinking continue sign.
