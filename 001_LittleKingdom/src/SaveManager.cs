@@ -238,9 +238,10 @@ namespace LittleKingdom
 
         internal int getCampaign()
         {
-            // The scan starts at level 3 and returns the first level not yet won.
+            // The scan starts at level 3 and returns the first level not yet won, or the last
+            // level once all are won.
             int i = 3;
-            while (victory[i])
+            while (i < victory.Length - 1 && victory[i])
             {
                 i++;
             }
