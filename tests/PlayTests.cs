@@ -14,12 +14,20 @@ namespace LittleKingdom.Tests
         /// </summary>
         static GameRunner CustomGame(GameRunner game)
         {
-            game.Press(0, Buttons.DPadDown);
-            game.Press(0, Buttons.A);
-            game.Press(0, Buttons.A);
+            PlayerSetup(game);
             game.Press(0, Buttons.Start);
             Assert.False(game.inMenu);
             return game;
+        }
+
+        /// <summary>
+        /// Main menu, Custom game, then A on its first row: player setup.
+        /// </summary>
+        static void PlayerSetup(GameRunner game)
+        {
+            game.Press(0, Buttons.DPadDown);
+            game.Press(0, Buttons.A);
+            game.Press(0, Buttons.A);
         }
 
         /// <summary>
@@ -79,9 +87,7 @@ namespace LittleKingdom.Tests
         public void PlayerSetupJoinsAndLeavesPadsPicksColoursAndTeamsAndStartBegins()
         {
             using var game = new GameRunner().Started();
-            game.Press(0, Buttons.DPadDown);
-            game.Press(0, Buttons.A);
-            game.Press(0, Buttons.A);
+            PlayerSetup(game);
             Data D = game.D;
 
             game.Press(1, Buttons.Start);
@@ -183,9 +189,7 @@ namespace LittleKingdom.Tests
         public void PauseResumesWithAAndBackRemovesThePadTheLastOneEndingTheGame()
         {
             using var game = new GameRunner().Started();
-            game.Press(0, Buttons.DPadDown);
-            game.Press(0, Buttons.A);
-            game.Press(0, Buttons.A);
+            PlayerSetup(game);
             game.Press(1, Buttons.Start);
             game.Press(1, Buttons.A);
             game.Press(0, Buttons.Start);
