@@ -430,11 +430,12 @@ namespace LittleKingdom
                 victory = true;
                 if(goFrom)T.setEndDialogue();
                 G.getSaveManager().getCampaign();
-                // Only a campaign mission won by a human colour is saved; a custom game is mission -1.
+                // Only a campaign mission won by a human colour is saved; a custom game is
+                // mission -1.
                 if (goFrom && mission != -1) G.getSaveManager().setVictory(mission);
             }
-            // When no human color is left, the game ends as a defeat, overriding the victory flag
-            // set just above.
+            // When no human color is left, the game ends as a defeat, overriding a victory set
+            // just above.
             if (!goFrom)
             {
                 finish = true;
