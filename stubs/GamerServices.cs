@@ -37,7 +37,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     public enum GamerPrivilegeSetting
     {
         Blocked,
-        FriendsOnly,
         Everyone
     }
 
