@@ -73,8 +73,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         readonly SignedInGamer[] gamers = { new SignedInGamer(), new SignedInGamer(), new SignedInGamer(), new SignedInGamer() };
 
         public SignedInGamer this[PlayerIndex index] { get { return gamers[(int)index]; } }
-
-        public SignedInGamer this[int index] { get { return gamers[index]; } }
     }
 
     public class GamerServicesComponent : GameComponent

@@ -50,6 +50,19 @@ namespace LittleKingdom.Tests
         }
 
         /// <summary>
+        /// The colour the last frame drew near the top-left corner of a map cell.
+        /// </summary>
+        public Color Pixel(Point cell)
+        {
+            Point dec = D.getDec();
+            int x = (int)((cell.X * caseSize.X - dec.X + (cell.Y % 2 == 0 ? caseSize.X / 2 : 0) + 4) * masterScale);
+            int y = (int)((cell.Y * caseSize.Y - dec.Y + 4) * masterScale);
+            var data = new Color[1];
+            GraphicsDevice.GetBackBufferData(new Rectangle(x, y, 1, 1), data, 0, 1);
+            return data[0];
+        }
+
+        /// <summary>
         /// Intro past its 6 seconds, then A on pad 0: the main menu.
         /// </summary>
         public GameRunner Started()

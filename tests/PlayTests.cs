@@ -159,6 +159,10 @@ namespace LittleKingdom.Tests
             Assert.Equal(1, D.getCity().getGold(0));
             Assert.Equal(5, D.getTexte().getBeingRead());
             game.Frame();
+            Point left = new Point(4, 3), plain = new Point(4, 5);
+            Assert.Equal(0, map.getCamp(left));
+            Assert.Equal(map.getDeco(plain), map.getDeco(left));
+            Assert.NotEqual(game.Pixel(plain), game.Pixel(left));
         }
 
         [Fact]

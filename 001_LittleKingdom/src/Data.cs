@@ -241,7 +241,7 @@ namespace LittleKingdom
         {
             team[i]+=1;
             // Teams cycle from 1 up to playerMax and back to 1.
-            if (team[i] == playerMax + 1) team[i] = 1;
+            if (team[i] > playerMax) team[i] = 1;
         }
 
         internal void changeLevelIA(int num)

@@ -468,9 +468,7 @@ namespace LittleKingdom
             {
                 String mails = D.getTexte().getTexte(59);
                 String message = D.getTexte().getTexte(60);
-                // The gamer is looked up by the raw player index here, while the compose call uses
-                // the mapped controller in GControl.playerNum.
-                SignedInGamer gamer = SignedInGamer.SignedInGamers[player];
+                SignedInGamer gamer = SignedInGamer.SignedInGamers[GControl.playerNum[player]];
 
                 if (gamer.Privileges.AllowCommunication != GamerPrivilegeSetting.Blocked)
                 {
@@ -504,7 +502,7 @@ namespace LittleKingdom
             {
                 String mails = D.getTexte().getTexte(59);
                 String message = D.getTexte().getTexte(60);
-                SignedInGamer gamer = SignedInGamer.SignedInGamers[player];
+                SignedInGamer gamer = SignedInGamer.SignedInGamers[GControl.playerNum[player]];
 
                 if (gamer.Privileges.AllowCommunication != GamerPrivilegeSetting.Blocked)
                 {

@@ -486,6 +486,7 @@ namespace LittleKingdom
                                 M.setPage(7);
                                 // The player who opens the editor is marked as playing so that the
                                 // editor cursor belongs to a participant.
+                                if (!D.isPlaying(player)) G.playerNb++;
                                 D.setPlaying(player, true);
                             }
 

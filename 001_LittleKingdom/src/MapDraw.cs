@@ -95,7 +95,7 @@ namespace LittleKingdom
                             
 
                             int camp = map.getCamp(pos);
-                            if(camp != -1 && sol != 2 && map.getDeco(pos) > 0)
+                            if(camp != -1 && sol != 2)
                             {
                                 if (map.getFog(pos) < 2)
                                 {

@@ -87,7 +87,7 @@ namespace LittleKingdom
                 string gameName = G.gameName;
                 if (device != null && device.IsConnected)
                 {
-                    StorageContainer myContainer = OpenContainer(device, G.gameName);
+                    using StorageContainer myContainer = OpenContainer(device, G.gameName);
                     // OpenOrCreate makes a missing save an empty file, so Deserialize throws and
                     // SI keeps its current values.
                     using (Stream stream = myContainer.OpenFile(gameName + ".sav", FileMode.OpenOrCreate))
@@ -104,7 +104,6 @@ namespace LittleKingdom
                     // Runs even when deserialization failed, so the settings are reapplied from
                     // whatever SI already held.
                     loadData(loadMap);
-                    myContainer.Dispose();
                 }
             }
             catch
@@ -120,7 +119,7 @@ namespace LittleKingdom
                     // Copies the live state into SI first, so the serialized file reflects the
                     // current settings and map.
                     saveData(loadMap);
-                    StorageContainer myContainer = OpenContainer(device, G.gameName);
+                    using StorageContainer myContainer = OpenContainer(device, G.gameName);
                     // Create truncates the old file, so a failed Serialize can leave it
                     // incomplete.
                     using (Stream stream = myContainer.OpenFile(gameName + ".sav", FileMode.Create))
@@ -134,7 +133,6 @@ namespace LittleKingdom
                         { Console.Write("can't save\n");
                         }
                     }
-                    myContainer.Dispose();
                 }
             }
             catch
@@ -163,7 +161,7 @@ namespace LittleKingdom
                 SI.camp = new int[SI.x * SI.y];
                 for (int i = 0; i < G.mapSize.X; i++)
                 {
-                    for (int j = 0; j < G.mapSize.X; j++)
+                    for (int j = 0; j < G.mapSize.Y; j++)
                     {
                         Point p = new Point(i, j);
                         // Row-major index; for example, with mapSize.Y = 14, tile (2, 3) is stored
@@ -219,7 +217,7 @@ namespace LittleKingdom
                 D.reset();
                 for (int i = 0; i < G.mapSize.X; i++)
                 {
-                    for (int j = 0; j < G.mapSize.X; j++)
+                    for (int j = 0; j < G.mapSize.Y; j++)
                     {
                         int index = i * G.mapSize.Y + j;
                         Point p = new Point(i, j);

@@ -77,9 +77,6 @@ namespace LittleKingdom
             {
                 pos[i].Y = (int)(maxSize.Y - size.Y/G.masterScale + G.caseSize.Y/3);
             }
-            // After clamping, the position is halved before the tile index is worked out.
-            pos[i].X = pos[i].X/2;
-            pos[i].Y = pos[i].Y / 2;
 
             casePos[i].X = pos[i].X / G.caseSize.X;
             casePos[i].Y = pos[i].Y / G.caseSize.Y;
