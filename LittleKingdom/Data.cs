@@ -401,12 +401,12 @@ namespace LittleKingdom
         void checkEndGame()
         {
             int nb = 0; int num = -1;
-            bool goFrom = false;
+            bool humanLeft = false;
             for (int i = 0; i < playerMax; i++)
             {
                 // Counts teams still alive. The check only compares with the first surviving team,
                 // so nb equals 1 only when every survivor shares that team.
-                if (!hasLoose(i) && getTeam(i) != num)
+                if (!hasLost(i) && getTeam(i) != num)
                 {
                     nb++;
                     // Remembers the first surviving team; later survivors on the same team are not
@@ -416,11 +416,11 @@ namespace LittleKingdom
                 if (i < 4)
                 {
                     int color = getPlayerColor(i);
-                    // goFrom stays true while at least one human-controlled color still holds
+                    // humanLeft stays true while at least one human-controlled color still holds
                     // towers or troops.
-                    if (isColorPlaying(color) && !hasLoose(color))
+                    if (isColorPlaying(color) && !hasLost(color))
                     {
-                        goFrom = true;
+                        humanLeft = true;
                     }
                 }
             }
@@ -428,15 +428,15 @@ namespace LittleKingdom
             {
                 finish = true;
                 victory = true;
-                if(goFrom)T.setEndDialogue();
+                if(humanLeft)T.setEndDialogue();
                 G.getSaveManager().getCampaign();
                 // Only a campaign mission won by a human colour is saved; a custom game is
                 // mission -1.
-                if (goFrom && mission != -1) G.getSaveManager().setVictory(mission);
+                if (humanLeft && mission != -1) G.getSaveManager().setVictory(mission);
             }
             // When no human color is left, the game ends as a defeat, overriding a victory set
             // just above.
-            if (!goFrom)
+            if (!humanLeft)
             {
                 finish = true;
                 victory = false;
@@ -445,7 +445,7 @@ namespace LittleKingdom
             if (finish) map.setFog(0);
         }
 
-        bool hasLoose(int player)
+        bool hasLost(int player)
         {
             // A camp is out only when it has no towers and no troops.
             return city.getTower(player) == 0 && map.getTroup(player) == 0;

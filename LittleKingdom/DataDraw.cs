@@ -436,12 +436,12 @@ namespace LittleKingdom
 
                 // Music and sound flags come from the save data. Their labels sit beside the first
                 // two option boxes.
-                bool et = G.getSaveManager().getMusic();
-                bool es = G.getSaveManager().getSound();
+                bool music = G.getSaveManager().getMusic();
+                bool sound = G.getSaveManager().getSound();
                 string output;
-                if (et) { output = "ON"; } else { output = "OFF"; }
+                if (music) { output = "ON"; } else { output = "OFF"; }
                 DS.DrawTexte(batch, output, new Vector2(400, 85), Color.Black); // ON/OFF
-                if (es) { output = "ON"; } else { output = "OFF"; }
+                if (sound) { output = "ON"; } else { output = "OFF"; }
                 DS.DrawTexte(batch, output, new Vector2(400, 160), Color.Black); // ON/OFF
             }
             
@@ -555,10 +555,10 @@ namespace LittleKingdom
                         { DS.setDecoRectangle(4, 0); DS.draw(batch, DS.IDeco, new Vector2(renderCoor.X +67, renderCoor.Y+15), Color.White, 0.75f, 0); }
                         
                         // Draw the texts.
-                        int texte2 = index - 3;
+                        int label = index - 3;
                         // Labels are shifted by 3 because the first three slots are tutorials.
                         // Slot 3 is shown as " 0" and slot 8 as " 5".
-                        texte = " " + texte2;
+                        texte = " " + label;
                         if (index < 3) texte = "tuto";
                         if (index == 11) texte = "load";
                         DS.DrawTexte(batch, texte, new Vector2(renderCoor.X + 20, renderCoor.Y + 10), color, .75f);

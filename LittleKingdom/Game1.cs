@@ -374,21 +374,21 @@ namespace LittleKingdom
         public static bool CanPlayerBuyGame(PlayerIndex player)
         {
             // Check if there is a signed in gamer for this player number
-            SignedInGamer player1Gamer = SignedInGamer.SignedInGamers[player];
-            if (player1Gamer == null)
+            SignedInGamer gamer = SignedInGamer.SignedInGamers[player];
+            if (gamer == null)
             {
                 // No player signed in for this controller
                 return false;
             }
 
             // Check if the gamer is signed in to Xbox LIVE
-            if (!player1Gamer.IsSignedInToLive)
+            if (!gamer.IsSignedInToLive)
             {
                 // No, not signed in to Live
                 return false;
             }
 
-            return player1Gamer.Privileges.AllowPurchaseContent;
+            return gamer.Privileges.AllowPurchaseContent;
         }
 
         /// <summary>

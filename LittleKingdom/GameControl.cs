@@ -77,11 +77,11 @@ namespace LittleKingdom
             GamePadState stateOld = padOld[player];
             GamePadState stateNew = padNew[player];
 
-            bool courseX = false, button = false;
+            bool stick = false, button = false;
             // The stick is read on both axes before the name is compared, so one stick push and
             // the matching D-pad direction both count as a single press.
-            int courseYNew = checkNewStick(stateNew.ThumbSticks.Left.Y, stateOld.ThumbSticks.Left.Y);
-            int courseXNew = checkNewStick(stateNew.ThumbSticks.Left.X, stateOld.ThumbSticks.Left.X);
+            int stickY = checkNewStick(stateNew.ThumbSticks.Left.Y, stateOld.ThumbSticks.Left.Y);
+            int stickX = checkNewStick(stateNew.ThumbSticks.Left.X, stateOld.ThumbSticks.Left.X);
 
             if (s.CompareTo("start") == 0)
                 button = checkNewPress(stateNew.Buttons.Start, stateOld.Buttons.Start);
@@ -91,27 +91,25 @@ namespace LittleKingdom
 
             if (s.CompareTo("Left") == 0)
             {
-                if (courseXNew == 1) courseX = true;
+                if (stickX == 1) stick = true;
                 button = checkNewPress(stateNew.DPad.Left, stateOld.DPad.Left);
             }
 
             if (s.CompareTo("Right") == 0)
             {
-                if (courseXNew == -1) courseX = true;
+                if (stickX == -1) stick = true;
                 button = checkNewPress(stateNew.DPad.Right, stateOld.DPad.Right);
             }
 
             if (s.CompareTo("Up") == 0)
             {
-                // The variable named courseX also carries the vertical stick result here. Either
-                // axis sets the same flag.
-                if (courseYNew == -1) courseX = true;       
+                if (stickY == -1) stick = true;       
                 button = checkNewPress(stateNew.DPad.Up, stateOld.DPad.Up);
             }
 
             if (s.CompareTo("Down") == 0)
             {
-                if (courseYNew == 1) courseX = true;
+                if (stickY == 1) stick = true;
                 button = checkNewPress(stateNew.DPad.Down, stateOld.DPad.Down);
             }
 
@@ -134,7 +132,7 @@ namespace LittleKingdom
                 button = checkNewPress(stateNew.Buttons.RightShoulder, stateOld.Buttons.RightShoulder);
 
             if (button) return true;
-            return courseX;
+            return stick;
         }
 
         /// <summary>
@@ -145,9 +143,9 @@ namespace LittleKingdom
         {
             GamePadState stateNew = padNew[player];
 
-            bool courseX = false, button = false;
-            int courseYNew = checkStick(stateNew.ThumbSticks.Left.Y);
-            int courseXNew = checkStick(stateNew.ThumbSticks.Left.X);
+            bool stick = false, button = false;
+            int stickY = checkStick(stateNew.ThumbSticks.Left.Y);
+            int stickX = checkStick(stateNew.ThumbSticks.Left.X);
 
             if (s.CompareTo("start") == 0)
                 button = checkPress(stateNew.Buttons.Start);
@@ -157,25 +155,25 @@ namespace LittleKingdom
 
             if (s.CompareTo("Left") == 0)
             {
-                if (courseXNew == 1) courseX = true;
+                if (stickX == 1) stick = true;
                 button = checkPress(stateNew.DPad.Left);
             }
 
             if (s.CompareTo("Right") == 0)
             {
-                if (courseXNew == -1) courseX = true;
+                if (stickX == -1) stick = true;
                 button = checkPress(stateNew.DPad.Right);
             }
 
             if (s.CompareTo("Up") == 0)
             {
-                if (courseYNew == -1) courseX = true;
+                if (stickY == -1) stick = true;
                 button = checkPress(stateNew.DPad.Up);
             }
 
             if (s.CompareTo("Down") == 0)
             {
-                if (courseYNew == 1) courseX = true;
+                if (stickY == 1) stick = true;
                 button = checkPress(stateNew.DPad.Down);
             }
 
@@ -205,7 +203,7 @@ namespace LittleKingdom
                 button = stateNew.Triggers.Right != 0 ;
 
             if (button) return true;
-            return courseX;
+            return stick;
         }
 
         /// <summary>
@@ -548,7 +546,7 @@ namespace LittleKingdom
                                         if (checkPress(player, "RB")) D.getMap().setWater(curseur);
                                         if (checkPress(player, "LB")) D.getMap().setClean(curseur);
                                         if (checkPress(player, "RT")) D.getMap().setForest(curseur);
-                                        if (checkPress(player, "LT")) D.getMap().setCarrier(curseur);
+                                        if (checkPress(player, "LT")) D.getMap().setQuarry(curseur);
                                         if (checkNewPress(player, "X")) D.getMap().setChangeFort(curseur);
                                         if (checkNewPress(player, "Y")) D.getMap().setChangeCamp(curseur);
 

@@ -110,9 +110,9 @@ namespace LittleKingdom {
                 if(dist < 5 && ground[pos.X, pos.Y] == 2) {
                     return true;
                 }
-                Point neighboor = map.getVoisin(pos, R.Next(D.dirNb));
-                if(neighboor.X != -1) {
-                    success = generateRiver(neighboor, dir, dist-1);
+                Point neighbor = map.getVoisin(pos, R.Next(D.dirNb));
+                if(neighbor.X != -1) {
+                    success = generateRiver(neighbor, dir, dist-1);
                     if(success) {
                         ground[pos.X, pos.Y] = 2;
                     }

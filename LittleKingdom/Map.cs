@@ -326,10 +326,10 @@ namespace LittleKingdom
                 {
                     for (int i = 0; i < D.dirNb; i++)
                     {
-                        Point interClose = getVoisin(pos, i);
+                        Point neighbor = getVoisin(pos, i);
                         //Si c'est pas un bord
-                        if (interClose.X != -1)
-                            ok = ok && freeForCity(interClose, val, dist - 1);
+                        if (neighbor.X != -1)
+                            ok = ok && freeForCity(neighbor, val, dist - 1);
 
                     }
                     return ok;
@@ -384,7 +384,7 @@ namespace LittleKingdom
         /// <param name="pos"></param>
         internal void setForest(Point pos)
         {
-            // Forest and carrier decos are only placed on ground 0.
+            // Forest and quarry decos are only placed on ground 0.
             if (deco[pos.X, pos.Y] < 4 && ground[pos.X, pos.Y] == 0)
                 deco[pos.X, pos.Y] = 2;
         }
@@ -392,7 +392,7 @@ namespace LittleKingdom
         /// Change le sol en mine de charbon a la pos
         /// </summary>
         /// <param name="pos"></param>
-        internal void setCarrier(Point pos)
+        internal void setQuarry(Point pos)
         {
             if (deco[pos.X, pos.Y] < 4 && ground[pos.X, pos.Y] == 0)
                 deco[pos.X, pos.Y] = 3;
@@ -546,8 +546,8 @@ namespace LittleKingdom
         {
             for (int i = 0; i < D.dirNb; i++)
             {
-                Point interClose = getVoisin(from, i);
-                if (interClose.X != -1 && interClose == to)
+                Point neighbor = getVoisin(from, i);
+                if (neighbor.X != -1 && neighbor == to)
                     return true;
             }
             return false;
@@ -582,8 +582,8 @@ namespace LittleKingdom
         {
             for (int i = 0; i < D.dirNb; i++)
             {
-                Point interClose = getVoisin(pos, i);
-                if (interClose.X != -1 && getCamp(interClose) == camp)
+                Point neighbor = getVoisin(pos, i);
+                if (neighbor.X != -1 && getCamp(neighbor) == camp)
                     return true;
             }
             return false;

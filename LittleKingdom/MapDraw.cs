@@ -345,8 +345,8 @@ namespace LittleKingdom
                         
                         
 
-                        int Pcamp = map.getCamp(pos);
-                        if (Pcamp == camp && sol != 2)
+                        int owner = map.getCamp(pos);
+                        if (owner == camp && sol != 2)
                         {
                             Color color = DS.getCampColor(camp);
                             DS.draw(batch, DS.IGround[1], screenPos, color, D.miniScale, 0);

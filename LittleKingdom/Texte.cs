@@ -31,26 +31,26 @@ namespace LittleKingdom {
         }
         public void loadTexte() {
             // langage is never set here, so the files loaded are those for language 0.
-            OText file2 = G.Content.Load<OText>("country/text"+langage);
+            OText file = G.Content.Load<OText>("country/text"+langage);
             // dialNb is reused for the text count here and is overwritten by loadDialogue, which
             // reset runs next.
-            dialNb = file2.nb;
+            dialNb = file.nb;
             texte = new String[dialNb];
             for(int y=0; y<dialNb; y++) {
-                texte[y] = file2.text[y];
+                texte[y] = file.text[y];
             }
         }
         public void loadDialogue() {
-            OText file2 = G.Content.Load<OText>("country/Dial"+langage);
+            OText file = G.Content.Load<OText>("country/Dial"+langage);
             // Each dialogue takes 7 lines in the file; only the first 6 are kept, and the 7th of
             // each block is skipped.
-            dialNb = file2.nb/7;
+            dialNb = file.nb/7;
             eventDone = new bool[dialNb];
             speaker = new Vector3[dialNb];
             dialogue = new String[dialNb, 6];
             for(int y=0; y<dialNb; y++) {
                 for(int x=0; x<6; x++) {
-                    dialogue[y, x] = file2.text[y*7+x];
+                    dialogue[y, x] = file.text[y*7+x];
                 }
             }
             setSpeaker();
