@@ -113,8 +113,7 @@ namespace LittleKingdom
                 if (isPlaying(i))
                 {
                     n++;
-                    int num = playerColor[i];
-                    val += city.getLand(num);
+                    val += city.getLand(playerColor[i]);
                 }
             }
             // Round length in frames: 60 plus 5 per counted land tile, divided by the number of
@@ -180,8 +179,7 @@ namespace LittleKingdom
         {
             for (int i = 0; i < 4; i++)
             {
-                int k = playerColor[i];
-                if (playing[i] && isAllied(k, num)) return true;
+                if (playing[i] && isAllied(playerColor[i], num)) return true;
             }
             return false;
         }
@@ -377,10 +375,8 @@ namespace LittleKingdom
 
         void addCity()
         {
-            int i = 0;
-            Point pos = new Point();
-            pos = new Point(R.Next(G.mapSize.X), R.Next(G.mapSize.Y));
-            for (; i < 500; i++)
+            Point pos = new Point(R.Next(G.mapSize.X), R.Next(G.mapSize.Y));
+            for (int i = 0; i < 500; i++)
             {
                 pos = new Point(R.Next(G.mapSize.X), R.Next(G.mapSize.Y));
                 int n = 0;
@@ -429,7 +425,6 @@ namespace LittleKingdom
                 finish = true;
                 victory = true;
                 if(humanLeft)T.setEndDialogue();
-                G.getSaveManager().getCampaign();
                 // Only a campaign mission won by a human colour is saved; a custom game is
                 // mission -1.
                 if (humanLeft && mission != -1) G.getSaveManager().setVictory(mission);
@@ -519,15 +514,6 @@ namespace LittleKingdom
             turnNum++;
             for (int i = 0; i < 4; i++) hasMoved[i] = false;
             city.gather();
-            for (int x = 0; x < G.mapSize.X; x++)
-            {
-                for (int y = 0; y < G.mapSize.Y; y++)
-                {
-                    Point pos = new Point(x, y);
-                    int k = map.getCamp(pos);
-                    int deco = map.getDeco(pos);
-                }
-            }
             map.newTurn();
             ia.launch();
         }
@@ -575,8 +561,7 @@ namespace LittleKingdom
         {
             for (int i = 0; i < 4; i++)
             {
-                int num = playerColor[i];
-                cursor[i] = city.getHQPos(num);
+                cursor[i] = city.getHQPos(playerColor[i]);
             }
             map.initGame();
             city.init();

@@ -69,9 +69,7 @@ namespace LittleKingdom
                 DS.draw(batch,DS.IOther[3], new Vector2(0,0), Color.White, 1, 0);
                 
                 // Game Paused
-                Vector2 renderCoor = new Vector2(0, 0);
-                // The first value of renderCoor is overwritten here before it is ever used.
-                renderCoor = new Vector2(300, 390);
+                Vector2 renderCoor = new Vector2(300, 390);
                 string texte = D.getTexte().getTexte(26); DS.DrawTexte(batch, texte, renderCoor, Color.Black, 2); //  Game Paused
 
                 DS.setRectangle(DS.ABXY, 0, 0, 4, 1); renderCoor = new Vector2(280, 498);

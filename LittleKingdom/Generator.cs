@@ -39,7 +39,6 @@ namespace LittleKingdom {
         private void deleteDeco() {
             for(int x=0; x<G.mapSize.X; x++) {
                 for(int y=0; y<G.mapSize.Y; y++) {
-                    Point pos = new Point(x,y);
                     if(ground[x,y] == 2) {
                         deco[x,y] = 0;
                     }
@@ -167,7 +166,7 @@ namespace LittleKingdom {
             // nombre de voisins
             for(int dir=0; dir<D.dirNb; dir++) {
                 // No bounds check on v, so pos must not lie on the border.
-                Point v = map.getVoisin(new Point(pos.X, pos.Y), dir);
+                Point v = map.getVoisin(pos, dir);
                 if(ground != -1 && this.ground[v.X, v.Y] == ground) {
                     nbr++;
                 }

@@ -207,8 +207,6 @@ namespace LittleKingdom {
         }
         internal void launch() {
             for(int camp=0; camp<D.playerMax; camp++) {
-                // Return value unused; the call is kept only for any side effect of getLand.
-                D.getCity().getLand(camp);
                 if(!D.isColorPlaying(camp)) {
                     setPath(camp);
                 }

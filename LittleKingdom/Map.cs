@@ -468,10 +468,6 @@ namespace LittleKingdom
                 //Attack enemy
                 if(D.isAlliedLand(camp, to) == false && getTroup(to).X != -1)
                 {
-                    int toCamp = getCamp(to);
-                    // The returned value is discarded.
-                    if (D.isPlaying(camp) == false)
-                        D.isPlaying(toCamp);
                     attack(from, to);
                     moveTroup(camp, from, to);
                 }
@@ -658,10 +654,9 @@ namespace LittleKingdom
         /// </summary>
         internal void loadMap()
         {
-            int mis = D.mission;
             // The content asset is named after the mission number. Size class 0 is used only for
             // 14 columns, any other width gives 1.
-            OMap map = G.Content.Load<OMap>("map/" + mis);
+            OMap map = G.Content.Load<OMap>("map/" + D.mission);
             G.mapSize.X = map.x;
             G.mapSize.Y = map.y;
             //Change le size;

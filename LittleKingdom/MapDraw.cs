@@ -68,8 +68,8 @@ namespace LittleKingdom
                     }
 
                     pos = new Point(x, y);
-                    screenPos = new Vector2((float)(x * G.caseSize.X - dec.X + mapPos.X), (float)(y * G.caseSize.Y - dec.Y));
-                    screenPos = new Vector2((float)(screenPos.X * G.masterScale), (float)(screenPos.Y * G.masterScale));
+                    screenPos = new Vector2(x * G.caseSize.X - dec.X + mapPos.X, y * G.caseSize.Y - dec.Y);
+                    screenPos = new Vector2(screenPos.X * G.masterScale, screenPos.Y * G.masterScale);
 
                     if (D.getMap().inBorder(pos))
                     {
@@ -154,12 +154,9 @@ namespace LittleKingdom
 
             if (troup.X != -1)
             {
-                int nu;
-
                 if(!D.getMap().hasMoved(pos))
                 {
-                    nu = getPas();
-                    DS.setRectangle(DS.ITroup[troup.X], nu, 0, 3, 1);
+                    DS.setRectangle(DS.ITroup[troup.X], getPas(), 0, 3, 1);
                     DS.draw(batch, DS.ITroup[troup.X], screenPos, Color.White, 0.5f * G.masterScale, 0);
                 }
                 else
@@ -259,7 +256,7 @@ namespace LittleKingdom
                     }
 
                     pos = new Point(x, y);
-                    screenPos = new Vector2((float)(x * G.caseSize.X * D.miniScale + dec.X + mapPos.X), (float)(y * G.caseSize.Y * D.miniScale + dec.Y));
+                    screenPos = new Vector2(x * G.caseSize.X * D.miniScale + dec.X + mapPos.X, y * G.caseSize.Y * D.miniScale + dec.Y);
 
                     if (D.getMap().inBorder(pos))
                     {
@@ -295,7 +292,7 @@ namespace LittleKingdom
                     }
 
                     pos = new Point(x, y);
-                    screenPos = new Vector2((float)(x * G.caseSize.X * D.miniScale + dec.X + mapPos.X), (float)(y * G.caseSize.Y * D.miniScale + dec.Y));
+                    screenPos = new Vector2(x * G.caseSize.X * D.miniScale + dec.X + mapPos.X, y * G.caseSize.Y * D.miniScale + dec.Y);
 
                     if (D.getMap().inBorder(pos))
                     {
@@ -334,7 +331,7 @@ namespace LittleKingdom
                     }
 
                     pos = new Point(x, y);
-                    screenPos = new Vector2((float)(x * G.caseSize.X * D.miniScale + dec.X + mapPos.X), (float)(y * G.caseSize.Y * D.miniScale + dec.Y));
+                    screenPos = new Vector2(x * G.caseSize.X * D.miniScale + dec.X + mapPos.X, y * G.caseSize.Y * D.miniScale + dec.Y);
 
                     if (D.getMap().inBorder(pos))
                     {

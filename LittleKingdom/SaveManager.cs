@@ -83,14 +83,12 @@ namespace LittleKingdom
         {
             try
             {
-                
-                string gameName = G.gameName;
                 if (device != null && device.IsConnected)
                 {
                     using StorageContainer myContainer = OpenContainer(device, G.gameName);
                     // OpenOrCreate makes a missing save an empty file, so Deserialize throws and
                     // SI keeps its current values.
-                    using (Stream stream = myContainer.OpenFile(gameName + ".sav", FileMode.OpenOrCreate))
+                    using (Stream stream = myContainer.OpenFile(G.gameName + ".sav", FileMode.OpenOrCreate))
                     {
                         XmlSerializer serializer = new XmlSerializer(typeof(SaveInfo));
                         try
@@ -113,7 +111,6 @@ namespace LittleKingdom
         {
             try
             {
-                string gameName = G.gameName;
                 if (device != null && device.IsConnected)
                 {
                     // Copies the live state into SI first, so the serialized file reflects the
@@ -122,7 +119,7 @@ namespace LittleKingdom
                     using StorageContainer myContainer = OpenContainer(device, G.gameName);
                     // Create truncates the old file, so a failed Serialize can leave it
                     // incomplete.
-                    using (Stream stream = myContainer.OpenFile(gameName + ".sav", FileMode.Create))
+                    using (Stream stream = myContainer.OpenFile(G.gameName + ".sav", FileMode.Create))
                     {
                         XmlSerializer serializer = new XmlSerializer(typeof(SaveInfo));
                         try

@@ -111,7 +111,6 @@ namespace LittleKingdom {
         //par où commence dialogue
         internal void setMenuDialogue() {
             for(int counter=0; counter<dialNb; counter++) {
-                int speak = (int)getSpeaker(counter).X;
                 int mission = (int)getSpeaker(counter).Y;
                 int start = (int)getSpeaker(counter).Z;            
                 if(D.mission == mission
@@ -122,7 +121,6 @@ namespace LittleKingdom {
         }
         internal void setStartDialogue() {
             for(int counter=0; counter<dialNb; counter++) {
-                int speak = (int)getSpeaker(counter).X;
                 int mission = (int)getSpeaker(counter).Y;
                 int start = (int)getSpeaker(counter).Z;            
                 if(D.mission == mission
@@ -133,7 +131,6 @@ namespace LittleKingdom {
         }
         internal void setEndDialogue() {
             for(int counter=0; counter<dialNb; counter++) {
-                int speak = (int)getSpeaker(counter).X;
                 int mission = (int)getSpeaker(counter).Y;
                 int start = (int)getSpeaker(counter).Z;            
                 if(D.mission == mission
