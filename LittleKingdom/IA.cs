@@ -65,8 +65,7 @@ namespace LittleKingdom {
             // 9999 signals no reached neighbour, so from cannot reach to and the path is left
             // empty.
             int path0 = 9999;
-            // Loops over a fixed 6 directions, unlike the rest of the class, which uses D.dirNb.
-            for(int dir=0; dir<6; dir++) {
+            for(int dir=0; dir<D.dirNb; dir++) {
                 Point temp = D.getMap().getVoisin(current, dir);
                 if(temp.X != -1 && pathTemp[temp.X, temp.Y] != -1
                     && pathTemp[temp.X, temp.Y] < path0) {
@@ -84,7 +83,7 @@ namespace LittleKingdom {
                 int bestDir = -1;
                 // Takes the last neighbour exactly one step closer; one always exists along a path
                 // the breadth-first search found.
-                for(int dir=0; dir<6; dir++) {
+                for(int dir=0; dir<D.dirNb; dir++) {
                     Point temp = D.getMap().getVoisin(current, dir);
                     if(temp.X != -1 && pathTemp[temp.X, temp.Y] == pathTemp[current.X, current.Y]-1) {
                         bestDir = dir;

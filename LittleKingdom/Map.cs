@@ -49,7 +49,7 @@ namespace LittleKingdom
             moved = new bool[G.mapSize.X, G.mapSize.Y];
             troup = new Point[G.mapSize.X, G.mapSize.Y];
             objectif = new Point[G.mapSize.X, G.mapSize.Y];
-            voisin = new Point[G.mapSize.X, G.mapSize.Y, 6];
+            voisin = new Point[G.mapSize.X, G.mapSize.Y, D.dirNb];
             init();
         }
         /// <summary>
@@ -99,7 +99,7 @@ namespace LittleKingdom
             voisin[i, j, 4] = new Point(-1, -1);
             voisin[i, j, 5] = new Point(-1, -1);
             //Assignation du voisin
-            for (int a = 0; a < 6; a++)
+            for (int a = 0; a < D.dirNb; a++)
             {
                 voisin[i, j, a] = new Point(-1, -1);
                 //0 Haut
