@@ -351,8 +351,8 @@ namespace LittleKingdom
                     int n = 0;
                     for (int j = 0; j < dirNb; j++)
                     {
-                        Point pos1 = map.getVoisin(pos, j);
-                        if (map.getGround(pos1) == 0) n++;
+                        Point neighbor = map.getVoisin(pos, j);
+                        if (map.getGround(neighbor) == 0) n++;
                     }
                     // Needs at least 3 - land/2 neighbours of ground 0: 3 for land 0 or 1, 2 for
                     // land 2 or 3.
@@ -525,10 +525,10 @@ namespace LittleKingdom
                 if (map.getDeco(pos) > 7)
                 {
                     int num = map.getDeco(pos) - 8;
-                    Point pos1 = map.getTroup(pos);
+                    Point troup = map.getTroup(pos);
                     // A troop can be recruited on an empty tile, or stacked onto a troop of the
                     // same kind as the tower level when the stack holds fewer than 9.
-                    if (pos1.X == -1 || (pos1.X == num && pos1.Y < 9 && map.canSpawnATroup(pos,player)))
+                    if (troup.X == -1 || (troup.X == num && troup.Y < 9 && map.canSpawnATroup(pos,player)))
                     {
                         int price = 10;
                         // Cost is 10 times (level + 1): 10, 20 or 30 gold for tower decos 8, 9 and

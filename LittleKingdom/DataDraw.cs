@@ -112,7 +112,7 @@ namespace LittleKingdom
             {
                 Vector2 pixel;
                 Vector2 shift = new Vector2(0, 0);
-                Point iCase2 = new Point();
+                Point cell = new Point();
 
                 // if iCase = 0.
                 if (iCase == 0)
@@ -120,23 +120,23 @@ namespace LittleKingdom
                     color = Color.Black; // color
                     // The cursor position is turned into case coordinates before the case is
                     // drawn.
-                    iCase2 = D.getCase(D.getCursor(SN)); // case
+                    cell = D.getCase(D.getCursor(SN)); // case
                 }
                 // if iCase = 1, we check if a character is selected.
                 if (iCase == 1 && D.select[SN] != new Point(-1, -1))
                 {
                     color = Color.White; // color
-                    iCase2 = D.select[SN]; // case
+                    cell = D.select[SN]; // case
                 }
 
                 // We draw the case selected.
                 if (iCase == 0 || (iCase == 1 && D.select[SN] != new Point(-1, -1)))
                 {
                     // We shift the x position is the case is odd.
-                    if (iCase2.Y % 2 == 0) { shift = new Vector2(G.caseSize.X / 2, 0); }
+                    if (cell.Y % 2 == 0) { shift = new Vector2(G.caseSize.X / 2, 0); }
 
                     // We move the case to the pixel position.
-                    pixel = new Vector2(iCase2.X * G.caseSize.X - dec.X + shift.X, iCase2.Y * G.caseSize.Y - dec.Y);
+                    pixel = new Vector2(cell.X * G.caseSize.X - dec.X + shift.X, cell.Y * G.caseSize.Y - dec.Y);
                     // The scale is applied last so that the offsets above stay in unscaled map
                     // units.
                     pixel = new Vector2(pixel.X * G.masterScale, pixel.Y * G.masterScale);
@@ -563,8 +563,8 @@ namespace LittleKingdom
                     }
                 }
                 // The cursor is turned into a slot with the same column + row*6 rule as above.
-                int index2 = menu.getCurseur().X + menu.getCurseur().Y * 6;
-                if ((index2 < G.getSaveManager().getCampaign()) || index2 == 11 && G.getSaveManager().getMapSaved() && !G.trial)
+                int slot = menu.getCurseur().X + menu.getCurseur().Y * 6;
+                if ((slot < G.getSaveManager().getCampaign()) || slot == 11 && G.getSaveManager().getMapSaved() && !G.trial)
                 { //Start campaign button
                     DS.setRectangle(DS.ABXY, 3, 0, 4, 1);
                     DS.draw(batch, DS.ABXY, new Vector2(490, 518), Color.White, 0.75f, 0);
